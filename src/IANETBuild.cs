@@ -39,6 +39,19 @@ namespace IANETExport
 			this.msiPath = path;
 		}
 		
+		/// <summary>
+		/// Builds the project at iaxPath into an MSI at msiPath, printing the build's output, and
+		/// throws with the first error when the build reported one.
+		/// </summary>
+		public void doBuild()
+		{
+			IANETLib.Project project = IANETServices.OpenProject(iaxPath);
+			project.OnBuildOutput += new IANETLib.BuildOutputEventHandler(project_OnBuildOutput);
+			project.Build(ref msiPath, ref flse, ref tru);
+			if (firstError != null)
+				throw new Exception(Messages.Get("Error.Build.Failed") + " " + firstError);
+		}
+
 		//logging functionality
 		private void project_OnBuildOutput(ref short OutputType, ref string Description)
         {

@@ -83,7 +83,7 @@ namespace IANETExport
                 // Export must finish before buildMSI, because the build reads the saved output
                 // file.
                 ianetExport.export();
-                ianetExport.buildMSI("wow");
+                ianetExport.buildMSI(System.IO.Path.ChangeExtension(args[2], ".msi"));
                 return 0;
             }
             catch(Exception e)
