@@ -51,10 +51,11 @@ namespace IANETExport
                 if (!testFileLocation.Exists)
                 {
                     // Default to the template folder minus 'templates'
-                    RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\BradaZo\\InstallAnywhere.NET\\General");
-                    // A missing key or missing value both leave templateFolder null, which skips
-                    // the registry fallback.
-                    String templateFolder = key == null ? null : (String)key.GetValue("TemplateFolder");
+                    String templateFolder;
+                    using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\BradaZo\\InstallAnywhere.NET\\General"))
+                        // A missing key or missing value both leave templateFolder null, which skips
+                        // the registry fallback.
+                        templateFolder = key == null ? null : (String)key.GetValue("TemplateFolder");
                     if (templateFolder != null)
                     {
                         DirectoryInfo dir = new DirectoryInfo(templateFolder);

@@ -46,8 +46,8 @@ namespace IANETExport
 			}
 			
 			XmlSerializer s = new XmlSerializer(typeof(VELDEVOInstaller));
-            FileStream fs = new FileStream(veldevoPath, FileMode.Open);
-            iaInstaller = (VELDEVOInstaller) s.Deserialize(fs);
+            using(FileStream fs = new FileStream(veldevoPath, FileMode.Open))
+                iaInstaller = (VELDEVOInstaller) s.Deserialize(fs);
 
             netProject = IANETServices.OpenProject(outPath);
             // Building a map throws if its section is absent, because VELDEVOMap reads the
