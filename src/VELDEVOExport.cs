@@ -103,28 +103,28 @@ namespace IANETExport
             System.Collections.Specialized.StringCollection veldevoIdentifiers = new System.Collections.Specialized.StringCollection();
             // Only IDs are collected during the walk. Removing items while enumerating would
             // invalidate the enumerator.
-            foreach(Object oanetElement in enumerator)
+            foreach(Object ianetElement in enumerator)
             {
                 String name = null;
                     
-                if(oanetElement is IANETLib.File)
-                    name = ((IANETLib.File)oanetElement).Name;
-                if(oanetElement is IANETLib.Directory)
-                    name = ((IANETLib.Directory)oanetElement).Name;
-                if(oanetElement is IANETLib.Feature)
-                    name = ((IANETLib.Feature)oanetElement).Name;
+                if(ianetElement is IANETLib.File)
+                    name = ((IANETLib.File)ianetElement).Name;
+                if(ianetElement is IANETLib.Directory)
+                    name = ((IANETLib.Directory)ianetElement).Name;
+                if(ianetElement is IANETLib.Feature)
+                    name = ((IANETLib.Feature)ianetElement).Name;
                     
                 // Throws if an element of some other type leaves name null, because IsValid reads
                 // name.Length.
                 if(VELDEVOIdentifier.IsValid(name))
                 {
                     String id = null;    
-                    if(oanetElement is IANETLib.File)
-						id = ((IANETLib.File)oanetElement).ID;
-					if(oanetElement is IANETLib.Directory)
-						id = ((IANETLib.Directory)oanetElement).ID;
-					if(oanetElement is IANETLib.Feature)
-						id = ((IANETLib.Feature)oanetElement).ID;
+                    if(ianetElement is IANETLib.File)
+						id = ((IANETLib.File)ianetElement).ID;
+					if(ianetElement is IANETLib.Directory)
+						id = ((IANETLib.Directory)ianetElement).ID;
+					if(ianetElement is IANETLib.Feature)
+						id = ((IANETLib.Feature)ianetElement).ID;
                     veldevoIdentifiers.Add(id);
                 }
             }
@@ -255,10 +255,10 @@ namespace IANETExport
 		   // cycle would loop forever, and a missing ID throws.
 		   while (path.pathList[0].ItemElementName == ItemChoiceType.directoryRef)
 		   {
-              String ianetDirectoryID = path.pathList[0].Item;
-              DirectoryType ianetDirectory = (DirectoryType) (directories[ianetDirectoryID]);
-              if(ianetDirectory == null) throw new Exception( Messages.Get("Error.Export.MissingVELDEVODirectory") + " " + ianetDirectoryID );
-              path = ianetDirectory.destinationPath;
+              String veldevoDirectoryID = path.pathList[0].Item;
+              DirectoryType veldevoDirectory = (DirectoryType) (directories[veldevoDirectoryID]);
+              if(veldevoDirectory == null) throw new Exception( Messages.Get("Error.Export.MissingVELDEVODirectory") + " " + veldevoDirectoryID );
+              path = veldevoDirectory.destinationPath;
            }
            return GetIANETDirectory(path);
         }
