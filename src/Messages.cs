@@ -30,10 +30,10 @@ namespace IANETExport
             // call.
             if(resources == null)
             {
-                String iso2CountryCode = Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName;
-                if(HasSpecificResourceFile(iso2CountryCode))
+                String twoLetterISOLanguageName = Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName;
+                if(HasSpecificResourceFile(twoLetterISOLanguageName))
                 {
-                    LoadResources(iso2CountryCode);
+                    LoadResources(twoLetterISOLanguageName);
                 }
                 else
                 {
