@@ -82,8 +82,7 @@ namespace IANETExport
                     throw new InvalidOperationException("Positioned after the last element.");
                 else
                 {
-                    Object index = currentIndex;
-                    return GetItem(index);
+                    return GetItem(currentIndex);
                 }
             }
         }
